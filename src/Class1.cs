@@ -11,7 +11,7 @@ namespace WebApplication2
         public string CTR(string usr, string pw)
         {
             DB = Getstr(usr, pw);
-            string conn = "Data Source=203.0.113.10,24500;Initial Catalog=" + DB + @";Persist Security Info=True;User ID=<db-user>;Password=<db-password>";
+            string conn = "Data Source=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + ",24500;Initial Catalog=" + DB + @";Persist Security Info=True;User ID=<db-user>;Password=<db-password>";
             return conn;
         }
         public decimal GETVAL(string S_QL, string usr, string pw)
@@ -41,7 +41,7 @@ namespace WebApplication2
             object tmp = "";
 
             SqlConnection CNR = new SqlConnection();
-            CNR.ConnectionString = @"Data Source=203.0.113.10,24500;Initial Catalog=Brilalix;Persist Security Info=True;User ID=<db-user>;Password=<db-password>";
+            CNR.ConnectionString = "Data Source=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + @",24500;Initial Catalog=Brilalix;Persist Security Info=True;User ID=<db-user>;Password=<db-password>";
             CNR.Open();
 
             SqlCommand cmd = new SqlCommand("SELECT   D_atabase FROM  U_ser WHERE  (LOGNAME = @usr) AND (LOGPSW = @pw)", CNR);

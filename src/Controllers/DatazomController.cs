@@ -13,7 +13,7 @@ namespace WebApplication2.Controllers
         {
 
             SqlConnection CNR = new SqlConnection();
-            CNR.ConnectionString = @"Data Source=203.0.113.10;Initial Catalog=Brilalix;Persist Security Info=True;User ID=<db-user>;Password=<db-password>";
+            CNR.ConnectionString = "Data Source=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + @";Initial Catalog=Brilalix;Persist Security Info=True;User ID=<db-user>;Password=<db-password>";
             DataSet ds = new DataSet();
             SqlDataAdapter BooksDA;
 

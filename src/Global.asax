@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="WebApplication2.WebApiApplication" Language="C#" %>
