@@ -10,7 +10,9 @@ namespace WebApplication2
         public static string DB = "";
         public string CTR(string usr, string pw)
         {
-            DB = Getstr(usr, pw);
+            string DB = Getstr(usr, pw);
+            if (DB == "")
+                throw new System.Web.Http.HttpResponseException(System.Net.HttpStatusCode.Unauthorized);
             string conn = "Data Source=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + ",24500;Initial Catalog=" + DB + @";Persist Security Info=True;User ID=<db-user>;Password=<db-password>";
             return conn;
         }
@@ -24,9 +26,8 @@ namespace WebApplication2
 
             SqlCommand cmd = new SqlCommand(S_QL, CNR);
             SqlDataReader READBOOKS = cmd.ExecuteReader();
-            if (READBOOKS.FieldCount > 0)
+            if (READBOOKS.FieldCount > 0 && READBOOKS.Read())
             {
-                READBOOKS.Read();
                 if (READBOOKS.GetValue(0) == DBNull.Value)
                     tmp = 0;
                 else
@@ -40,24 +41,25 @@ namespace WebApplication2
         {
             object tmp = "";
 
-            SqlConnection CNR = new SqlConnection();
-            CNR.ConnectionString = "Data Source=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + @",24500;Initial Catalog=Brilalix;Persist Security Info=True;User ID=<db-user>;Password=<db-password>";
-            CNR.Open();
-
-            SqlCommand cmd = new SqlCommand("SELECT   D_atabase FROM  U_ser WHERE  (LOGNAME = @usr) AND (LOGPSW = @pw)", CNR);
-            cmd.Parameters.AddWithValue("@usr", usr ?? "");
-            cmd.Parameters.AddWithValue("@pw", pw ?? "");
-            SqlDataReader READBOOKS = cmd.ExecuteReader();
-            if (READBOOKS.FieldCount > 0)
+            using (SqlConnection CNR = new SqlConnection())
             {
-                READBOOKS.Read();
-                if (READBOOKS.GetValue(0) == DBNull.Value)
-                    tmp = "";
-                else
-                    tmp = READBOOKS.GetValue(0);
+                CNR.ConnectionString = "Data Source=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + @",24500;Initial Catalog=Brilalix;Persist Security Info=True;User ID=<db-user>;Password=<db-password>";
+                CNR.Open();
+
+                SqlCommand cmd = new SqlCommand("SELECT   D_atabase FROM  U_ser WHERE  (LOGNAME = @usr) AND (LOGPSW = @pw)", CNR);
+                cmd.Parameters.AddWithValue("@usr", usr ?? "");
+                cmd.Parameters.AddWithValue("@pw", pw ?? "");
+                SqlDataReader READBOOKS = cmd.ExecuteReader();
+                if (READBOOKS.FieldCount > 0 && READBOOKS.Read())
+                {
+                    if (READBOOKS.GetValue(0) == DBNull.Value)
+                        tmp = "";
+                    else
+                        tmp = READBOOKS.GetValue(0);
+                }
+                READBOOKS.Close();
+                CNR.Close();
             }
-            READBOOKS.Close();
-            CNR.Close();
             return Convert.ToString(tmp);
         }
 

@@ -56,6 +56,7 @@ public class JobTests
         Line(1, 100.5m, 0);
         Line(1, 0, 40);
         Assert.Equal("1 صندوق 60.50 عليه | 2 بنك  له", Rows(Get("Aco?x=").OrderBy(r => r.GetProperty("SEQ").GetInt32()), "SEQ", "NM_ACC", "R_s", "Cas"));
+        Assert.Equal(System.Net.HttpStatusCode.Unauthorized, Http.GetAsync("Aco?usr=tester&pw=wrong").Result.StatusCode);
     }
 
     [Fact]
@@ -77,6 +78,7 @@ public class JobTests
         Line(1, 0, 40);
         Line(2, 7, 0);
         Assert.Equal(60m, decimal.Parse(Http.GetStringAsync("Get_Rased/1?" + Login).Result));
+        Assert.Equal(0m, decimal.Parse(Http.GetStringAsync("Get_Rased/3?" + Login).Result));
     }
 
     [Fact]

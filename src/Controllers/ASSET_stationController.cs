@@ -16,6 +16,13 @@ namespace WebApplication2.Controllers
             return db.SaveChanges();
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                db.Dispose();
+            base.Dispose(disposing);
+        }
+
 
     }
 }

@@ -18,5 +18,12 @@ namespace WebApplication2.Controllers
 
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                db.Dispose();
+            base.Dispose(disposing);
+        }
+
     }
 }

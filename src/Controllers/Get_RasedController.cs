@@ -20,10 +20,10 @@ namespace WebApplication2.Controllers
                 tmp = 0;
 
                 SqlDataReader READBOOKS = cmd.ExecuteReader();
-                if (READBOOKS.FieldCount > 0)
+                if (READBOOKS.FieldCount > 0 && READBOOKS.Read())
                 {
-                    READBOOKS.Read();
-                    tmp = READBOOKS.GetValue(0);
+                    if (READBOOKS.GetValue(0) != DBNull.Value)
+                        tmp = READBOOKS.GetValue(0);
 
 
                 }

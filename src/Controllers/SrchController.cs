@@ -18,6 +18,7 @@ namespace WebApplication2.Controllers
             Class1 Tweet = new Class1();
             db.Database.Connection.ConnectionString = Tweet.CTR(usr, pw);
             List<Api_Rs2> TW = db.Api_Rs2.ToList<Api_Rs2>();
+            db.Dispose();
             if (str != null)
             TW = TW.Where(x => x.NM_ACC.StartsWith(str) || str == null).ToList();
             TW = TW.OrderBy(x => x.NM_ACC).ToList();
