@@ -17,7 +17,6 @@ namespace WebApplication2.Controllers
             object tmp = 0;
                 CNR.Open();
                 SqlCommand cmd = new SqlCommand("Exec Get_Rased " + id.ToString(), CNR);
-                tmp = 0;
 
                 SqlDataReader READBOOKS = cmd.ExecuteReader();
                 if (READBOOKS.FieldCount > 0 && READBOOKS.Read())
