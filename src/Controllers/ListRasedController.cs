@@ -77,8 +77,6 @@ namespace WebApplication2.Controllers
             Cnn.Open();
             olda.Fill(ds, "Api_Rs2");
             Cnn.Close();
-            DataView MyView = new DataView();
-            MyView.Table = ds.Tables["Api_Rs2"];
           return ds.Tables["Api_Rs2"];
         }
 
